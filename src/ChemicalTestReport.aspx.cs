@@ -8,7 +8,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using System.Data.SqlClient;
+using MySqlConnector;
 
 public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
 {
@@ -18,7 +18,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
     private DataSet GetDataSet(string sql, int itemId)
     {
         string strConnString = System.Configuration.ConfigurationManager.ConnectionStrings["dbLIMSConnString"].ToString();
-        SqlDataAdapter da = new SqlDataAdapter(sql, strConnString);
+        MySqlDataAdapter da = new MySqlDataAdapter(sql, strConnString);
         da.SelectCommand.Parameters.AddWithValue("@ItemID", itemId);
         DataSet ds = new DataSet();
         da.Fill(ds);
