@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using MySqlConnector;
 
 namespace LIMS.Tests;
@@ -60,6 +61,17 @@ public static class Lims
             + " (@p0, @p1, 'IS 228', 'Satisfactory', @p3, @p4), (@p0, @p2, 'Visual', @p5, @p3, @p4)",
             item.TestID, item.Chemical, item.Visual, item.UserID, status, visualRemark);
         return item;
+    }
+
+    /// <summary>Posts the page's form back as a browser does: its hidden fields, and the given names and values.</summary>
+    public static async Task<string> PostBack(HttpClient client, string url, string html, params string[] fields)
+    {
+        var form = Regex.Matches(html, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]+\" value=\"([^\"]*)\"")
+            .ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
+        for (int i = 0; i < fields.Length; i += 2)
+            form[fields[i]] = fields[i + 1];
+        var response = await client.PostAsync(url, new FormUrlEncodedContent(form));
+        return await response.Content.ReadAsStringAsync();
     }
 
     /// <summary>The rows of the innermost tables of a page, each as its cells' text.</summary>
