@@ -63,6 +63,11 @@ public static class Lims
         return item;
     }
 
+    /// <summary>Signs in through the sign-in stand-in and returns the item's page that it goes on to.</summary>
+    public static async Task<string> SignIn(HttpClient client, int userId, string role, int itemId) =>
+        await client.GetStringAsync(Site + "SignIn.axd?UserId=" + userId + "&UserRole=" + Uri.EscapeDataString(role)
+            + "&ReturnUrl=" + Uri.EscapeDataString("ChemicalTestReport.aspx?ItemID=" + itemId));
+
     /// <summary>Posts the page's form back as a browser does: its hidden fields, and the given names and values.</summary>
     public static async Task<string> PostBack(HttpClient client, string url, string html, params string[] fields)
     {

@@ -1,0 +1,75 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace LIMS.Tests;
+
+public class PrintTests
+{
+    const string PrintButton = "<input type=\"submit\" name=\"btnPrint\" value=\"Print\" onclick=\"PrintReport();\" id=\"btnPrint\" />";
+
+    static Task<string> Print(HttpClient client, Item item, string html) =>
+        Lims.PostBack(client, Lims.Page + "?ItemID=" + item.ItemID, html, "ReportType", "rdbtninternalReport", "btnPrint", "Print");
+
+    static string Status(Item item) => (string)Lims.Sql("select Status from tbChallanItem where ItemID = @p0", item.ItemID);
+
+    static long PrintedTestMethods(Item item) =>
+        (long)Lims.Sql("select count(*) from tbTestMethod where TestID = @p0 and TestTypeStatus = 'ReleasedAndPrinted'", item.TestID);
+
+    static long AuditRows(Item item) => (long)Lims.Sql("select count(*) from tbAuditData where ItemID = @p0", item.ItemID);
+
+    [Theory]
+    [InlineData("Office Staff", false)]
+    [InlineData("Testing Personnel", false)]
+    [InlineData("Reviewing Officer", true)]
+    public async Task ControlsShowByRoleAndStatus(string role, bool customReportWhenTested)
+    {
+        var released = Lims.AddItem("Released");
+        var tested = Lims.AddItem("Tested");
+        var client = new HttpClient();
+
+        string html = await Lims.SignIn(client, released.UserID, role, released.ItemID);
+        Assert.Contains(PrintButton, html);
+        Assert.Contains("id=\"rdbtnCustomReport\"", html);
+
+        html = await client.GetStringAsync(Lims.Page + "?ItemID=" + tested.ItemID);
+        Assert.DoesNotContain("btnPrint", html);
+        Assert.Equal(customReportWhenTested, html.Contains("id=\"rdbtnCustomReport\""));
+    }
+
+    [Fact]
+    public async Task OfficeStaffPrintingAReleasedReportMarksItPrintedOnce()
+    {
+        var item = Lims.AddItem("Released");
+        var client = new HttpClient();
+        string html = await Lims.SignIn(client, item.UserID, "Office Staff", item.ItemID);
+
+        html = await Print(client, item, html);
+
+        Assert.Contains(PrintButton, html);
+        Assert.Equal("ReleasedAndPrinted", Status(item));
+        Assert.Equal(2, PrintedTestMethods(item));
+        Assert.Equal(1L, Lims.Sql("select count(*) from tbAuditData where ItemID = @p0 and UserID = @p1 and ItemRef = @p2"
+            + " and ActionCategory = 1 and ActionComment = 1 and ActionCommentText = 'ReleasedandPrinted'",
+            item.ItemID, item.UserID, item.ItemNm));
+
+        await Print(client, item, html);
+
+        Assert.Equal(1, AuditRows(item));
+    }
+
+    [Fact]
+    public async Task AnotherRolesPrintChangesNothing()
+    {
+        var item = Lims.AddItem("Released");
+        var client = new HttpClient();
+        string html = await Lims.SignIn(client, item.UserID, "Reviewing Officer", item.ItemID);
+
+        html = await Print(client, item, html);
+
+        Assert.Contains("QUAVIBEX TECHNOLOGISTS", html);
+        Assert.Equal("Released", Status(item));
+        Assert.Equal(0, PrintedTestMethods(item));
+        Assert.Equal(0, AuditRows(item));
+    }
+}
