@@ -38,11 +38,6 @@ public class DBManager : IDisposable
         {
             connection = new MySqlConnection(strConnString);
         }
-        if (DataReader != null)
-        {
-            DataReader.Close();
-            DataReader = null;
-        }
         if (connection.State != ConnectionState.Open)
         {
             connection.Open();
