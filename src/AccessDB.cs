@@ -93,10 +93,7 @@ public class DBManager : IDisposable
     {
         MySqlCommand command = new MySqlCommand(commandText, connection);
         command.CommandType = commandType;
-        if (parameters != null)
-        {
-            command.Parameters.AddRange(parameters);
-        }
+        command.Parameters.AddRange(parameters);
         return command;
     }
 
@@ -107,7 +104,6 @@ public class DBManager : IDisposable
         using (MySqlDataAdapter da = new MySqlDataAdapter(command))
         {
             da.Fill(ds);
-            command.Parameters.Clear();
         }
         return ds;
     }
@@ -116,9 +112,7 @@ public class DBManager : IDisposable
     {
         using (MySqlCommand command = CreateCommand(commandType, commandText))
         {
-            int rows = command.ExecuteNonQuery();
-            command.Parameters.Clear();
-            return rows;
+            return command.ExecuteNonQuery();
         }
     }
 
@@ -126,9 +120,7 @@ public class DBManager : IDisposable
     {
         using (MySqlCommand command = CreateCommand(commandType, commandText))
         {
-            object value = command.ExecuteScalar();
-            command.Parameters.Clear();
-            return value;
+            return command.ExecuteScalar();
         }
     }
 
