@@ -11,6 +11,15 @@ public class PrintTests
     static Task<string> Print(HttpClient client, Item item, string html) =>
         Lims.PostBack(client, Lims.Page + "?ItemID=" + item.ItemID, html, "ReportType", "rdbtninternalReport", "btnPrint", "Print");
 
+    /// <summary>Signs in as the role on a new released item and presses Print.</summary>
+    static async Task<(Item item, HttpClient client, string html)> PrintAs(string role)
+    {
+        var item = Lims.AddItem("Released");
+        var client = new HttpClient();
+        string html = await Lims.SignIn(client, item.UserID, role, item.ItemID);
+        return (item, client, await Print(client, item, html));
+    }
+
     static string Status(Item item) => (string)Lims.Sql("select Status from tbChallanItem where ItemID = @p0", item.ItemID);
 
     static long PrintedTestMethods(Item item) =>
@@ -40,11 +49,7 @@ public class PrintTests
     [Fact]
     public async Task OfficeStaffPrintingAReleasedReportMarksItPrintedOnce()
     {
-        var item = Lims.AddItem("Released");
-        var client = new HttpClient();
-        string html = await Lims.SignIn(client, item.UserID, "Office Staff", item.ItemID);
-
-        html = await Print(client, item, html);
+        var (item, client, html) = await PrintAs("Office Staff");
 
         Assert.Contains(PrintButton, html);
         Assert.Equal("ReleasedAndPrinted", Status(item));
@@ -61,11 +66,7 @@ public class PrintTests
     [Fact]
     public async Task AnotherRolesPrintChangesNothing()
     {
-        var item = Lims.AddItem("Released");
-        var client = new HttpClient();
-        string html = await Lims.SignIn(client, item.UserID, "Reviewing Officer", item.ItemID);
-
-        html = await Print(client, item, html);
+        var (item, _, html) = await PrintAs("Reviewing Officer");
 
         Assert.Contains("QUAVIBEX TECHNOLOGISTS", html);
         Assert.Equal("Released", Status(item));
