@@ -74,7 +74,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
             }
         }
 
-        if (!IsPostBack)
+        if (!IsPostBack && (Convert.ToString(Session["UserRole"]) == "Reviewing Officer" || Convert.ToString(Session["UserRole"]) == "Office Staff" || Convert.ToString(Session["UserRole"]) == "Testing Personnel"))
         {
             lblMsg.Visible = false;
 
@@ -1738,12 +1738,18 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
     }
     protected void rdbtninternalReport_CheckedChanged(object sender, EventArgs e)
     {
-        BindReport();
+        if (Convert.ToString(Session["UserRole"]) == "Reviewing Officer" || Convert.ToString(Session["UserRole"]) == "Office Staff" || Convert.ToString(Session["UserRole"]) == "Testing Personnel")
+        {
+            BindReport();
+        }
         btnPrint.Style.Add("display", "");
     }
     protected void rdbtnCustomReport_CheckedChanged(object sender, EventArgs e)
     {
-        BindCustomeReport();
+        if (Convert.ToString(Session["UserRole"]) == "Reviewing Officer" || Convert.ToString(Session["UserRole"]) == "Office Staff" || Convert.ToString(Session["UserRole"]) == "Testing Personnel")
+        {
+            BindCustomeReport();
+        }
         btnPrint.Style.Add("display", "");
     }
     protected void btnPrint_Click(object sender, EventArgs e)

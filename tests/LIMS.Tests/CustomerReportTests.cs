@@ -10,12 +10,20 @@ public class CustomerReportTests
         await Lims.PostBack(client, url, await client.GetStringAsync(url),
             "__EVENTTARGET", "rdbtnCustomReport", "ReportType", "rdbtnCustomReport");
 
+    static async Task<(HttpClient client, string url)> SignIn(Item item)
+    {
+        var client = new HttpClient();
+        await Lims.SignIn(client, item.UserID, "Reviewing Officer", item.ItemID);
+        return (client, Lims.Page + "?ItemID=" + item.ItemID);
+    }
+
     [Fact]
     public async Task CustomerReportShowsTheCertificateAndTheInternalReportComesBack()
     {
         var item = Lims.AddItem("Released");
-        var client = new HttpClient();
-        string url = Lims.Page + "?ItemID=" + item.ItemID;
+        var (client, url) = await SignIn(item);
+
+        Assert.Contains("<div id=\"divCustom\"></div>", await CustomerReport(new HttpClient(), url));
 
         string html = await CustomerReport(client, url);
         var rows = Lims.Rows(html);
@@ -45,8 +53,9 @@ public class CustomerReportTests
     public async Task CertificateSaysTheMaterialDoesNotConformWhenATestIsUnsatisfactory()
     {
         var item = Lims.AddItem("Released", "Unsatisfactory");
+        var (client, url) = await SignIn(item);
 
-        var rows = Lims.Rows(await CustomerReport(new HttpClient(), Lims.Page + "?ItemID=" + item.ItemID));
+        var rows = Lims.Rows(await CustomerReport(client, url));
 
         Assert.Contains(new[] { "Remark:", "Unsatisfactory" }, rows);
         Assert.Contains(new[] { "Remark :", "The material doesnot conforms to IS 2062  Gr.  E250 with respect to test carried out." }, rows);

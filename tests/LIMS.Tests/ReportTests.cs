@@ -8,11 +8,14 @@ namespace LIMS.Tests;
 public class ReportTests
 {
     [Fact]
-    public async Task InternalReportShowsTheItemsTestsFromItsOwnRows()
+    public async Task InternalReportShowsTheItemsTestsFromItsOwnRowsToSignedInUsersOnly()
     {
         var item = Lims.AddItem("Tested");
+        var client = new HttpClient();
 
-        string html = await new HttpClient().GetStringAsync(Lims.Page + "?ItemID=" + item.ItemID);
+        Assert.Contains("<div id=\"divid\"></div>", await client.GetStringAsync(Lims.Page + "?ItemID=" + item.ItemID));
+
+        string html = await Lims.SignIn(client, item.UserID, "Testing Personnel", item.ItemID);
         var rows = Lims.Rows(html);
         string text = Lims.Text(html);
 
