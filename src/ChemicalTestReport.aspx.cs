@@ -1637,6 +1637,9 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
         }
         catch (Exception ex)
         {
+            dbobj.dbManager.Close();
+            dbobj.dbManager.Dispose();
+            throw;
         }
 
     }

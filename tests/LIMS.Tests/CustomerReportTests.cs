@@ -60,4 +60,17 @@ public class CustomerReportTests
         Assert.Contains(new[] { "Remark:", "Unsatisfactory" }, rows);
         Assert.Contains(new[] { "Remark :", "The material doesnot conforms to IS 2062  Gr.  E250 with respect to test carried out." }, rows);
     }
+
+    [Fact]
+    public async Task CertificateFailsWhenAResultCannotBeRead()
+    {
+        var item = Lims.AddItem("Released");
+        var (client, url) = await SignIn(item);
+        string html = await client.GetStringAsync(url);
+
+        Lims.Sql("update tbSampleTestDetails set Result = '0.1.8' where TestID = @p0 and Result = '0.18'", item.TestID);
+
+        await Assert.ThrowsAsync<HttpRequestException>(() =>
+            Lims.PostBack(client, url, html, "__EVENTTARGET", "rdbtnCustomReport", "ReportType", "rdbtnCustomReport"));
+    }
 }

@@ -76,7 +76,7 @@ public static class Lims
         for (int i = 0; i < fields.Length; i += 2)
             form[fields[i]] = fields[i + 1];
         var response = await client.PostAsync(url, new FormUrlEncodedContent(form));
-        return await response.Content.ReadAsStringAsync();
+        return await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
     }
 
     /// <summary>The rows of the innermost tables of a page, each as its cells' text.</summary>
