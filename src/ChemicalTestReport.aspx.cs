@@ -1178,6 +1178,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                 if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
                     int TestID = 0; int TestTypeID = 0;
+                    Remarks = new string[ds.Tables[0].Rows.Count];
                     for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
                     {
                         

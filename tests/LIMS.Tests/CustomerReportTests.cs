@@ -62,6 +62,26 @@ public class CustomerReportTests
     }
 
     [Fact]
+    public async Task CertificateCoversMoreThanEightTestTypes()
+    {
+        var item = Lims.AddItem("Released");
+        for (int i = 3; i <= 9; i++)
+        {
+            int type = Lims.NewId();
+            Lims.Sql("insert into tbTestType values (@p0, @p1)", type, "Test type " + i);
+            Lims.Sql("insert into tbSampleTestType values (@p0, @p1, 2)", item.TestID, type);
+            Lims.Sql("insert into tbTestMethod (TestID, TestTypeID, TestMethodNm, Remark, UserID, TestTypeStatus)"
+                + " values (@p0, @p1, 'IS 228', @p2, @p3, 'Released')", item.TestID, type, i == 9 ? "Unsatisfactory" : "Satisfactory", item.UserID);
+        }
+        var (client, url) = await SignIn(item);
+
+        var rows = Lims.Rows(await CustomerReport(client, url));
+
+        Assert.Contains(new[] { "Test type 9" }, rows);
+        Assert.Contains(new[] { "Remark :", "The material doesnot conforms to IS 2062  Gr.  E250 with respect to test carried out." }, rows);
+    }
+
+    [Fact]
     public async Task CertificateFailsWhenAResultCannotBeRead()
     {
         var item = Lims.AddItem("Released");
