@@ -883,6 +883,8 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
             dbobj.dbManager.AddParameters(6, "@OutParaTable", "inoutparam", ParameterDirection.Output, 150);
             Quantity = Convert.ToInt32(dbobj.dbManager.ExecuteScalar(CommandType.StoredProcedure, "sp_tbSampleTestType"));
         }
+        dbobj.dbManager.Close();
+        dbobj.dbManager.Dispose();
         return Quantity;
     }
 
@@ -1791,6 +1793,8 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                 {
                     test = Convert.ToString(dbobj.dbManager.Parameters[14].Value.ToString().Trim());
                 }
+                dbobj.dbManager.Close();
+                dbobj.dbManager.Dispose();
             }
             if (test == "Released" && ItemID != 0 && challanid != 0)
             {
@@ -1859,6 +1863,8 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                     objclsfunction.Insert_AuditData(Convert.ToInt32(Session["UserId"]), date1, Convert.ToInt32(clsFunction.eActionCategory.ChangingItemStatus), ItemID, sItemRef, Convert.ToInt32(clsFunction.eActionComment.ReleasedandPrinted), Convert.ToString(clsFunction.eActionComment.ReleasedandPrinted));
                     return;
                 }
+                dbobj.dbManager.Close();
+                dbobj.dbManager.Dispose();
             }
             else
             {
@@ -1888,6 +1894,8 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
         dbobj.dbManager.AddParameters(13, "@OutParaID", "inoutparam", ParameterDirection.Output, 150);
         dbobj.dbManager.AddParameters(14, "@OutParaTable", "inoutparam", ParameterDirection.Output, 150);
         Id = Convert.ToString(dbobj.dbManager.ExecuteScalar(CommandType.StoredProcedure, "sp_tbChallanItem"));      
+        dbobj.dbManager.Close();
+        dbobj.dbManager.Dispose();
         return Id;
     }
 }

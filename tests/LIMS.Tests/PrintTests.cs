@@ -1,9 +1,13 @@
+using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Xunit;
 
 namespace LIMS.Tests;
 
+/// <summary>Run alone, so that the database's connections are the page's and these tests' own.</summary>
+[CollectionDefinition(nameof(PrintTests), DisableParallelization = true)]
+[Collection(nameof(PrintTests))]
 public class PrintTests
 {
     const string PrintButton = "<input type=\"submit\" name=\"btnPrint\" value=\"Print\" onclick=\"PrintReport();\" id=\"btnPrint\" />";
@@ -26,6 +30,9 @@ public class PrintTests
         (long)Lims.Sql("select count(*) from tbTestMethod where TestID = @p0 and TestTypeStatus = 'ReleasedAndPrinted'", item.TestID);
 
     static long AuditRows(Item item) => (long)Lims.Sql("select count(*) from tbAuditData where ItemID = @p0", item.ItemID);
+
+    static long Connections() =>
+        Convert.ToInt64(Lims.Sql("select variable_value from information_schema.global_status where variable_name = 'THREADS_CONNECTED'"));
 
     [Theory]
     [InlineData("Office Staff", false)]
@@ -59,8 +66,12 @@ public class PrintTests
             item.ItemID, item.UserID, item.ItemNm));
 
         await Print(client, item, html);
+        long connections = Connections();
+        await Print(client, item, html);
+        await Print(client, item, html);
 
         Assert.Equal(1, AuditRows(item));
+        Assert.True(Connections() <= connections, "a print left its connection open");
     }
 
     [Fact]
