@@ -1859,7 +1859,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                     btnPrint.Attributes.Add("onclick", "PrintReport();");
                     clsFunction objclsfunction = new clsFunction();
                     DateTime dt1 = DateTime.Now;
-                    string date1 = dt1.ToString("MM/dd/yy hh:mm");
+                    string date1 = dt1.ToString("MM/dd/yy HH:mm");
                     objclsfunction.Insert_AuditData(Convert.ToInt32(Session["UserId"]), date1, Convert.ToInt32(clsFunction.eActionCategory.ChangingItemStatus), ItemID, sItemRef, Convert.ToInt32(clsFunction.eActionComment.ReleasedandPrinted), Convert.ToString(clsFunction.eActionComment.ReleasedandPrinted));
                     return;
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Xunit;
@@ -64,6 +65,9 @@ public class PrintTests
         Assert.Equal(1L, Lims.Sql("select count(*) from tbAuditData where ItemID = @p0 and UserID = @p1 and ItemRef = @p2"
             + " and ActionCategory = 1 and ActionComment = 1 and ActionCommentText = 'ReleasedandPrinted'",
             item.ItemID, item.UserID, item.ItemNm));
+        var actionDate = DateTime.ParseExact((string)Lims.Sql("select ActionDate from tbAuditData where ItemID = @p0", item.ItemID),
+            "MM/dd/yy HH:mm", CultureInfo.InvariantCulture);
+        Assert.InRange(DateTime.Now - actionDate, TimeSpan.Zero, TimeSpan.FromMinutes(2));
 
         await Print(client, item, html);
         long connections = Connections();
