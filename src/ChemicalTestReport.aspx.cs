@@ -431,121 +431,121 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                             testtable.CellPadding = 2;
                              testtable.CellSpacing = 2;
                     
-                                 HtmlTableRow myeuphoriarow = new HtmlTableRow();
-                                 HtmlTableCell myeuphoriacell = new HtmlTableCell();
+                                 HtmlTableRow mytestrow = new HtmlTableRow();
+                                 HtmlTableCell mytestcell = new HtmlTableCell();
     
                                  HtmlTableRow myespritrow = new HtmlTableRow();
                                  HtmlTableCell myespritecell = new HtmlTableCell();
                                  HtmlTableCell myespritecell1 = new HtmlTableCell();
                      
                                 DataSet dslab = new DataSet(); 
-                                        myeuphoriarow = new HtmlTableRow();
-                                        myeuphoriacell = new HtmlTableCell();
-                                        myeuphoriarow = new HtmlTableRow();     
-                                        myeuphoriacell.Attributes.Add("class", "myReportFont");
-                                        myeuphoriacell.ColSpan = 2;
-                                        myeuphoriacell.Style.Add("font-weight", "bold");
+                                        mytestrow = new HtmlTableRow();
+                                        mytestcell = new HtmlTableCell();
+                                        mytestrow = new HtmlTableRow();     
+                                        mytestcell.Attributes.Add("class", "myReportFont");
+                                        mytestcell.ColSpan = 2;
+                                        mytestcell.Style.Add("font-weight", "bold");
                                     
                                         if (Desgtype != "")
                                         {
-                                            myeuphoriacell.InnerHtml = Desgtype;                                            
+                                            mytestcell.InnerHtml = Desgtype;                                            
                                         }
                                         else
                                         {
-                                            myeuphoriacell.InnerHtml = "--";
+                                            mytestcell.InnerHtml = "--";
                                         }
-                                        myeuphoriacell.Align = "left";
-                                        myeuphoriarow.Controls.Add(myeuphoriacell);
-                                        testtable.Controls.Add(myeuphoriarow);
+                                        mytestcell.Align = "left";
+                                        mytestrow.Controls.Add(mytestcell);
+                                        testtable.Controls.Add(mytestrow);
                                         //---ROW-11--ENDS HERE------                                                     
                                        
-                                        myeuphoriarow = new HtmlTableRow();
-                                        myeuphoriacell = new HtmlTableCell();
-                                        myeuphoriacell.Attributes.Add("class", "myReportFont");
-                                        myeuphoriacell.InnerHtml = "Test Method  ";
-                                        myeuphoriacell.Align = "left";
-                                        myeuphoriacell.Width = "25%";
-                                        myeuphoriarow.Controls.Add(myeuphoriacell); 
-                                        myeuphoriacell = new HtmlTableCell();
-                                        myeuphoriacell.Align = "left";
+                                        mytestrow = new HtmlTableRow();
+                                        mytestcell = new HtmlTableCell();
+                                        mytestcell.Attributes.Add("class", "myReportFont");
+                                        mytestcell.InnerHtml = "Test Method  ";
+                                        mytestcell.Align = "left";
+                                        mytestcell.Width = "25%";
+                                        mytestrow.Controls.Add(mytestcell); 
+                                        mytestcell = new HtmlTableCell();
+                                        mytestcell.Align = "left";
                                         if(strTestTypes!="")
                                         {
-                                            myeuphoriacell.InnerHtml = HttpUtility.HtmlEncode(strTestTypes);
+                                            mytestcell.InnerHtml = HttpUtility.HtmlEncode(strTestTypes);
                                         } 
                                         else
                                         {
-                                            myeuphoriacell.InnerHtml = "--&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;";
+                                            mytestcell.InnerHtml = "--&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;";
                                         }
-                                        myeuphoriacell.Width = "75%";
-                                        myeuphoriarow.Controls.Add(myeuphoriacell);
-                                        testtable.Controls.Add(myeuphoriarow);
+                                        mytestcell.Width = "75%";
+                                        mytestrow.Controls.Add(mytestcell);
+                                        testtable.Controls.Add(mytestrow);
 
                                         //---ROW-12--ENDS HERE------
                                         //---ROW-13--STARTS HERE------
-                                        HtmlTable myitarule = new HtmlTable();
-                                        myitarule.Width = "100%";
-                                        myitarule.CellPadding = 0;
-                                        myitarule.CellSpacing = 0;
-                                        myitarule.Style.Add("border-collapse", "collapse");                                        
-                                        myeuphoriarow = new HtmlTableRow();
-                                        myeuphoriacell = new HtmlTableCell(); 
-                                        myeuphoriacell.Attributes.Add("class", "myReportFont");                                  
-                                        myeuphoriacell.Controls.Add(myitarule);
-                                        myeuphoriacell.Align = "left";
-                                        myeuphoriacell.Width = "100%";
-                                        myeuphoriarow.Controls.Add(myeuphoriacell);
-                                        myeuphoriacell.ColSpan = 4;
-                                        myeuphoriarow.Controls.Add(myeuphoriacell);
-                                        testtable.Controls.Add(myeuphoriarow);
-                                        myeuphoriarow = new HtmlTableRow();
-                                        myeuphoriacell = new HtmlTableCell();
-                                        myeuphoriacell.Attributes.Add("class", "myReportFont");
-                                        myeuphoriacell.InnerHtml = "<b>Lab Ref : </b>";
-                                        myeuphoriacell.Width = "20%";
-                                        myeuphoriarow.Style.Add("background-color", "#B87333");
-                                        myeuphoriarow.Controls.Add(myeuphoriacell);
-                                        myeuphoriacell = new HtmlTableCell();
-                                        myeuphoriacell.Attributes.Add("class", "myReportFont");
-                                        myeuphoriacell.Align = "center";
-                                        myeuphoriacell.Width = "10%";
-                                        myeuphoriacell.InnerHtml = "<b>&nbsp;</b>";
-                                        myeuphoriarow.Controls.Add(myeuphoriacell);
+                                        HtmlTable myresulttable = new HtmlTable();
+                                        myresulttable.Width = "100%";
+                                        myresulttable.CellPadding = 0;
+                                        myresulttable.CellSpacing = 0;
+                                        myresulttable.Style.Add("border-collapse", "collapse");                                        
+                                        mytestrow = new HtmlTableRow();
+                                        mytestcell = new HtmlTableCell(); 
+                                        mytestcell.Attributes.Add("class", "myReportFont");                                  
+                                        mytestcell.Controls.Add(myresulttable);
+                                        mytestcell.Align = "left";
+                                        mytestcell.Width = "100%";
+                                        mytestrow.Controls.Add(mytestcell);
+                                        mytestcell.ColSpan = 4;
+                                        mytestrow.Controls.Add(mytestcell);
+                                        testtable.Controls.Add(mytestrow);
+                                        mytestrow = new HtmlTableRow();
+                                        mytestcell = new HtmlTableCell();
+                                        mytestcell.Attributes.Add("class", "myReportFont");
+                                        mytestcell.InnerHtml = "<b>Lab Ref : </b>";
+                                        mytestcell.Width = "20%";
+                                        mytestrow.Style.Add("background-color", "#B87333");
+                                        mytestrow.Controls.Add(mytestcell);
+                                        mytestcell = new HtmlTableCell();
+                                        mytestcell.Attributes.Add("class", "myReportFont");
+                                        mytestcell.Align = "center";
+                                        mytestcell.Width = "10%";
+                                        mytestcell.InnerHtml = "<b>&nbsp;</b>";
+                                        mytestrow.Controls.Add(mytestcell);
 
                                         for (int j = 1; j <= quality; j++)
                                         {
-                                            myeuphoriacell = new HtmlTableCell();
-                                            myeuphoriacell.Attributes.Add("class", "myReportFont");
-                                            myeuphoriacell.Align = "right";
-                                            myeuphoriacell.Width = "15%";
-                                            myeuphoriacell.InnerHtml ="<b>" + Department + "-" +j.ToString() + "</b>";
-                                            myeuphoriarow.Controls.Add(myeuphoriacell);
+                                            mytestcell = new HtmlTableCell();
+                                            mytestcell.Attributes.Add("class", "myReportFont");
+                                            mytestcell.Align = "right";
+                                            mytestcell.Width = "15%";
+                                            mytestcell.InnerHtml ="<b>" + Department + "-" +j.ToString() + "</b>";
+                                            mytestrow.Controls.Add(mytestcell);
                                         }
                                         if (getAtleastOneNumericParaDataType(TestTypeID) != 0)
                                         {
-                                            myeuphoriacell = new HtmlTableCell();
-                                            myeuphoriacell.Attributes.Add("class", "myReportFont");
-                                            myeuphoriacell.Align = "center";
-                                            myeuphoriacell.Width = "20%";
-                                            myeuphoriacell.InnerHtml = "<b>R/V</b>";
-                                            myeuphoriarow.Controls.Add(myeuphoriacell);
+                                            mytestcell = new HtmlTableCell();
+                                            mytestcell.Attributes.Add("class", "myReportFont");
+                                            mytestcell.Align = "center";
+                                            mytestcell.Width = "20%";
+                                            mytestcell.InnerHtml = "<b>R/V</b>";
+                                            mytestrow.Controls.Add(mytestcell);
                                         }
                                         else
                                         {
-                                             myeuphoriacell = new HtmlTableCell();
-                                             myeuphoriacell.Attributes.Add("class", "myReportFont");
-                                            myeuphoriacell.Align = "center";
-                                            myeuphoriacell.Width = "20%";
-                                            myeuphoriacell.InnerHtml = "<b>&nbsp;</b>";
-                                            myeuphoriarow.Controls.Add(myeuphoriacell);
+                                             mytestcell = new HtmlTableCell();
+                                             mytestcell.Attributes.Add("class", "myReportFont");
+                                            mytestcell.Align = "center";
+                                            mytestcell.Width = "20%";
+                                            mytestcell.InnerHtml = "<b>&nbsp;</b>";
+                                            mytestrow.Controls.Add(mytestcell);
                                         
                                         }
-                                        myeuphoriacell = new HtmlTableCell();
-                                        myeuphoriacell.Attributes.Add("class", "myReportFont");
-                                        myeuphoriacell.Align = "center";
-                                        myeuphoriacell.Width = "10%";                                       
-                                        myeuphoriarow.Controls.Add(myeuphoriacell);
+                                        mytestcell = new HtmlTableCell();
+                                        mytestcell.Attributes.Add("class", "myReportFont");
+                                        mytestcell.Align = "center";
+                                        mytestcell.Width = "10%";                                       
+                                        mytestrow.Controls.Add(mytestcell);
                                        
-                                        myitarule.Controls.Add(myeuphoriarow);
+                                        myresulttable.Controls.Add(mytestrow);
                                         //---ROW-13--ENDS HERE------
                                         //---ROW-14--STARTS HERE------
                                         dbobj.dbManager.Open();
@@ -648,7 +648,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                                                             }
                                                             myespritrow.Controls.Add(myespritecell);
                                                         }
-                                                        myitarule.Controls.Add(myespritrow);
+                                                        myresulttable.Controls.Add(myespritrow);
                                                     }
                                                 }
                                                 else
@@ -707,7 +707,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                                             }
 
                                             myespritrow.Controls.Add(myespritecell);
-                                            myitarule.Controls.Add(myespritrow);
+                                            myresulttable.Controls.Add(myespritrow);
 
                                         }
                                     mytable2 = new HtmlTable();
@@ -1149,8 +1149,8 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                 mytable3.CellPadding = 2;
                 mytable3.CellSpacing = 2;
 
-                HtmlTableRow myeuphoriarow = new HtmlTableRow();
-                HtmlTableCell myeuphoriacell = new HtmlTableCell();
+                HtmlTableRow mytestrow = new HtmlTableRow();
+                HtmlTableCell mytestcell = new HtmlTableCell();
 
                 HtmlTableRow myespritrow = new HtmlTableRow();
                 HtmlTableCell myespritecell = new HtmlTableCell();
@@ -1173,9 +1173,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                 DataSet ds = dbobj.dbManager.ExecuteDataSet(CommandType.StoredProcedure, "sp_tbSampleTestDetails");
                 dbobj.dbManager.Close();
                 dbobj.dbManager.Dispose();
-                HtmlTableRow myeuphoriarow2 = new HtmlTableRow();
-                HtmlTableCell myeuphoriacell2 = new HtmlTableCell();
-                HtmlTable myeuphoriatable = new HtmlTable();
+                HtmlTable myresulttable = new HtmlTable();
 
                 if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
@@ -1229,60 +1227,60 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
 
                         int quality = Convert.ToInt32(getQuantity(TestTypeID));
 
-                            myeuphoriarow = new HtmlTableRow();
-                            myeuphoriacell = new HtmlTableCell();
-                            myeuphoriatable = new HtmlTable();
-                            myeuphoriatable.Style.Add("border-collapse", "collapse");   
-                            myeuphoriatable.Width = "100%";
-                            myeuphoriacell.InnerHtml = "<b>Lab Ref : -> </b>";
-                            myeuphoriacell.Attributes.Add("class", "myReportFont");
-                            myeuphoriacell.Width = "20%";
-                            myeuphoriarow.Style.Add("background-color", "#B87333");
-                            myeuphoriarow.Controls.Add(myeuphoriacell);
-                            myeuphoriacell = new HtmlTableCell();
-                            myeuphoriacell.Attributes.Add("class", "myReportFont");
-                            myeuphoriacell.Align = "center";
-                            myeuphoriacell.Width = "10%";
-                            myeuphoriacell.InnerHtml = "<b>&nbsp;</b>";
-                            myeuphoriarow.Controls.Add(myeuphoriacell);
-                            myeuphoriatable.Controls.Add(myeuphoriarow);
+                            mytestrow = new HtmlTableRow();
+                            mytestcell = new HtmlTableCell();
+                            myresulttable = new HtmlTable();
+                            myresulttable.Style.Add("border-collapse", "collapse");   
+                            myresulttable.Width = "100%";
+                            mytestcell.InnerHtml = "<b>Lab Ref : -> </b>";
+                            mytestcell.Attributes.Add("class", "myReportFont");
+                            mytestcell.Width = "20%";
+                            mytestrow.Style.Add("background-color", "#B87333");
+                            mytestrow.Controls.Add(mytestcell);
+                            mytestcell = new HtmlTableCell();
+                            mytestcell.Attributes.Add("class", "myReportFont");
+                            mytestcell.Align = "center";
+                            mytestcell.Width = "10%";
+                            mytestcell.InnerHtml = "<b>&nbsp;</b>";
+                            mytestrow.Controls.Add(mytestcell);
+                            myresulttable.Controls.Add(mytestrow);
 
                             for (int j = 1; j <= quality; j++)
                             {
-                                myeuphoriacell = new HtmlTableCell();
-                                myeuphoriacell.Attributes.Add("class", "myReportFont");
-                                myeuphoriacell.Align = "right";
-                                myeuphoriacell.Width = "15%";
-                                myeuphoriacell.InnerHtml = "<b>" + Department + "-" + j.ToString() + "</b>";
-                                myeuphoriarow.Controls.Add(myeuphoriacell);
+                                mytestcell = new HtmlTableCell();
+                                mytestcell.Attributes.Add("class", "myReportFont");
+                                mytestcell.Align = "right";
+                                mytestcell.Width = "15%";
+                                mytestcell.InnerHtml = "<b>" + Department + "-" + j.ToString() + "</b>";
+                                mytestrow.Controls.Add(mytestcell);
                             }
                             if (getAtleastOneNumericParaDataType(TestTypeID) != 0)
                             {
-                                myeuphoriacell = new HtmlTableCell();
-                                myeuphoriacell.Attributes.Add("class", "myReportFont");
-                                myeuphoriacell.Align = "center";
-                                myeuphoriacell.Width = "20%";
-                                myeuphoriacell.InnerHtml = "<b>R/V</b>";
-                                myeuphoriarow.Controls.Add(myeuphoriacell);
+                                mytestcell = new HtmlTableCell();
+                                mytestcell.Attributes.Add("class", "myReportFont");
+                                mytestcell.Align = "center";
+                                mytestcell.Width = "20%";
+                                mytestcell.InnerHtml = "<b>R/V</b>";
+                                mytestrow.Controls.Add(mytestcell);
                             }
                             else
                             {
-                                myeuphoriacell = new HtmlTableCell();
-                                myeuphoriacell.Attributes.Add("class", "myReportFont");
-                                myeuphoriacell.Align = "center";
-                                myeuphoriacell.Width = "20%";
-                                myeuphoriacell.InnerHtml = "<b>&nbsp;</b>";
-                                myeuphoriarow.Controls.Add(myeuphoriacell);
+                                mytestcell = new HtmlTableCell();
+                                mytestcell.Attributes.Add("class", "myReportFont");
+                                mytestcell.Align = "center";
+                                mytestcell.Width = "20%";
+                                mytestcell.InnerHtml = "<b>&nbsp;</b>";
+                                mytestrow.Controls.Add(mytestcell);
 
                             }
 
-                            myeuphoriatable.Controls.Add(myeuphoriarow);
+                            myresulttable.Controls.Add(mytestrow);
 
-                            myeuphoriarow = new HtmlTableRow();
-                            myeuphoriacell = new HtmlTableCell();
-                            myeuphoriacell.ColSpan = 4;
-                            myeuphoriacell.Width = "100%";
-                            myeuphoriacell.Align = "left";
+                            mytestrow = new HtmlTableRow();
+                            mytestcell = new HtmlTableCell();
+                            mytestcell.ColSpan = 4;
+                            mytestcell.Width = "100%";
+                            mytestcell.Align = "left";
                             myespritrow = new HtmlTableRow();
                             myespritecell = new HtmlTableCell();
                             myespritecell.Align = "left";
@@ -1416,11 +1414,11 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                                                 }
                                                 myespritrow.Controls.Add(myespritecell);
                                             }
-                                            myeuphoriatable.Controls.Add(myespritrow);
-                                            myeuphoriacell.Controls.Add(myeuphoriatable);
-                                            myeuphoriarow.Controls.Add(myeuphoriacell);
-                                            myeuphoriacell.Attributes.Add("class", "myReportFont");
-                                            mytable.Controls.Add(myeuphoriarow);
+                                            myresulttable.Controls.Add(myespritrow);
+                                            mytestcell.Controls.Add(myresulttable);
+                                            mytestrow.Controls.Add(mytestcell);
+                                            mytestcell.Attributes.Add("class", "myReportFont");
+                                            mytable.Controls.Add(mytestrow);
                                         }
                                     }
                                     else
@@ -1481,13 +1479,13 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                                     myespritecell.InnerHtml = "&nbsp;";
                                 }
                                 myespritrow.Controls.Add(myespritecell);
-                                myeuphoriatable.Controls.Add(myespritrow);
-                                myeuphoriacell.Controls.Add(myeuphoriatable);
-                                myeuphoriarow.Controls.Add(myeuphoriacell);
+                                myresulttable.Controls.Add(myespritrow);
+                                mytestcell.Controls.Add(myresulttable);
+                                mytestrow.Controls.Add(mytestcell);
 
                             }
 
-                        mytable.Controls.Add(myeuphoriarow);
+                        mytable.Controls.Add(mytestrow);
 
                             myrow1 = new HtmlTableRow();
                             mycell1 = new HtmlTableCell();
