@@ -436,7 +436,6 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
     
                                  HtmlTableRow myespritrow = new HtmlTableRow();
                                  HtmlTableCell myespritecell = new HtmlTableCell();
-                                 HtmlTableCell myespritecell1 = new HtmlTableCell();
                      
                                 DataSet dslab = new DataSet(); 
                                         mytestrow = new HtmlTableRow();
@@ -1154,9 +1153,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
 
                 HtmlTableRow myespritrow = new HtmlTableRow();
                 HtmlTableCell myespritecell = new HtmlTableCell();
-                HtmlTableCell myespritecell1 = new HtmlTableCell();
 
-                DataSet dslab2 = new DataSet();
                 dbobj.dbManager.Open();
                 dbobj.dbManager.CreateParameters(11);
                 dbobj.dbManager.AddParameters(0, "@flag", 12);
@@ -1636,7 +1633,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                     divCustom.Controls.Add(mytable2);
             }
         }
-        catch (Exception ex)
+        catch (Exception)
         {
             dbobj.dbManager.Close();
             dbobj.dbManager.Dispose();
