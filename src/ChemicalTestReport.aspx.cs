@@ -97,7 +97,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
         divid.Controls.Clear();
 
         DataSet dschallan = getInternalChallanData();
-        string Ref = ""; string reportdate = ""; string Lab_Ref_Date = ""; string Desgtype = ""; string Department = ""; string CustNm = ""; string SampleDes = "";
+        string Ref = ""; string reportdate = ""; string Lab_Ref_Date = ""; string TestTypeNm = ""; string ItemNm = ""; string CustNm = ""; string SampleDes = "";
         string SpecificationNm = "";
         string Remark = "";
         if (dschallan.Tables.Count > 0 && dschallan.Tables[0].Rows.Count > 0)
@@ -113,7 +113,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
             }
             if (Convert.ToString(dschallan.Tables[0].Rows[0]["ItemNm"]) != "")
             {
-                Department = HttpUtility.HtmlEncode(Convert.ToString(dschallan.Tables[0].Rows[0]["ItemNm"]));
+                ItemNm = HttpUtility.HtmlEncode(Convert.ToString(dschallan.Tables[0].Rows[0]["ItemNm"]));
             }
             if (Convert.ToString(dschallan.Tables[0].Rows[0]["CustNm"]) != "")
             {
@@ -196,7 +196,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
             mycell = new HtmlTableCell();
             mycell.Width = "25%";
             mycell.Align = "left";
-            mycell.InnerHtml = Department;
+            mycell.InnerHtml = ItemNm;
             mycell.Style.Add("font-weight", "bold");
             mycell.Attributes.Add("class", "myReportFont");
             myrow.Controls.Add(mycell);
@@ -377,9 +377,9 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
             myrow.Controls.Add(mycell);
             mytable2.Controls.Add(myrow);
 
-            string strTestTypes = "";
+            string strTestMethod = "";
             HtmlTable testtable = null;
-            int TestID = 0; int TestTypeID = 0; int quality = 0;
+            int TestID = 0; int TestTypeID = 0; int quantity = 0;
             if (ItemID !=0)
             {
                 dbobj.dbManager.Open();
@@ -412,19 +412,19 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                         }
                         if (TestID != 0 && TestTypeID != 0)
                         {
-                            strTestTypes = getTestMethod(TestID, TestTypeID);
+                            strTestMethod = getTestMethod(TestID, TestTypeID);
                         }
-                        quality = Convert.ToInt32(getQuantity(TestTypeID));
+                        quantity = Convert.ToInt32(getQuantity(TestTypeID));
                         testtable = new HtmlTable();
 
                         Remark = getTestRemark(TestID, TestTypeID);
                          if (Convert.ToString(dstesttypes.Tables[0].Rows[i]["TestTypeNm"]) != "")
                             {
-                                Desgtype = HttpUtility.HtmlEncode(Convert.ToString(dstesttypes.Tables[0].Rows[i]["TestTypeNm"]));
+                                TestTypeNm = HttpUtility.HtmlEncode(Convert.ToString(dstesttypes.Tables[0].Rows[i]["TestTypeNm"]));
                             }
                             else
                             {
-                                Desgtype = "";
+                                TestTypeNm = "";
                             }
                             testtable.Style.Add("border-collapse", "collapse");
                             testtable.Width = "100%";
@@ -445,9 +445,9 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                                         mytestcell.ColSpan = 2;
                                         mytestcell.Style.Add("font-weight", "bold");
                                     
-                                        if (Desgtype != "")
+                                        if (TestTypeNm != "")
                                         {
-                                            mytestcell.InnerHtml = Desgtype;                                            
+                                            mytestcell.InnerHtml = TestTypeNm;                                            
                                         }
                                         else
                                         {
@@ -467,9 +467,9 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                                         mytestrow.Controls.Add(mytestcell); 
                                         mytestcell = new HtmlTableCell();
                                         mytestcell.Align = "left";
-                                        if(strTestTypes!="")
+                                        if(strTestMethod!="")
                                         {
-                                            mytestcell.InnerHtml = HttpUtility.HtmlEncode(strTestTypes);
+                                            mytestcell.InnerHtml = HttpUtility.HtmlEncode(strTestMethod);
                                         } 
                                         else
                                         {
@@ -510,13 +510,13 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                                         mytestcell.InnerHtml = "<b>&nbsp;</b>";
                                         mytestrow.Controls.Add(mytestcell);
 
-                                        for (int j = 1; j <= quality; j++)
+                                        for (int j = 1; j <= quantity; j++)
                                         {
                                             mytestcell = new HtmlTableCell();
                                             mytestcell.Attributes.Add("class", "myReportFont");
                                             mytestcell.Align = "right";
                                             mytestcell.Width = "15%";
-                                            mytestcell.InnerHtml ="<b>" + Department + "-" +j.ToString() + "</b>";
+                                            mytestcell.InnerHtml ="<b>" + ItemNm + "-" +j.ToString() + "</b>";
                                             mytestrow.Controls.Add(mytestcell);
                                         }
                                         if (getAtleastOneNumericParaDataType(TestTypeID) != 0)
@@ -652,7 +652,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                                                 }
                                                 else
                                                 {
-                                                    for (int l = 0; l < quality; l++)
+                                                    for (int l = 0; l < quantity; l++)
                                                     {
                                                         myespritecell = new HtmlTableCell();
                                                         myespritecell.Attributes.Add("class", "myReportFont");
@@ -729,12 +729,12 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                                     myrow.Controls.Add(mycell);
                                     mycell = new HtmlTableCell();
                                     mycell.Attributes.Add("class", "myReportFont");
-                                    Label myTextbox = new Label();
-                                    myTextbox.Width = 400;
+                                    Label myLabel = new Label();
+                                    myLabel.Width = 400;
                                     if(Remark!="")
-                                    myTextbox.Text = HttpUtility.HtmlEncode(Remark);
-                                    myTextbox.CssClass = "myReportFont";
-                                    mycell.Controls.Add(myTextbox);
+                                    myLabel.Text = HttpUtility.HtmlEncode(Remark);
+                                    myLabel.CssClass = "myReportFont";
+                                    mycell.Controls.Add(myLabel);
                                     myrow.Controls.Add(mycell);
                                     mytable2.Controls.Add(myrow);
 
@@ -930,7 +930,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
         divCustom.Controls.Clear();
 
         DataSet dschallan = getCustomerChallanData();
-        string Ref = ""; string reportdate = ""; string Department = ""; string CustNm = ""; string ChallanDate = "";
+        string Ref = ""; string reportdate = ""; string ItemNm = ""; string CustNm = ""; string ChallanDate = "";
         string SpecificationNm = ""; 
         string Remark = "";string Grade = ""; 
         string MaterialDes = "";
@@ -950,7 +950,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
 
                 if (Convert.ToString(dschallan.Tables[0].Rows[0]["ItemNm"]) != "")
                 {
-                    Department = HttpUtility.HtmlEncode(Convert.ToString(dschallan.Tables[0].Rows[0]["ItemNm"]));
+                    ItemNm = HttpUtility.HtmlEncode(Convert.ToString(dschallan.Tables[0].Rows[0]["ItemNm"]));
                 }
                 if (Convert.ToString(dschallan.Tables[0].Rows[0]["CustNm"]) != "")
                 {
@@ -1029,7 +1029,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                 mycell2.Attributes.Add("class", "myReportFont");
                 myrow1.Controls.Add(mycell1);
                 mycell2.Align = "left";
-                mycell2.InnerHtml = Department;
+                mycell2.InnerHtml = ItemNm;
                 mycell2.Style.Add("font-weight", "bold");
                 myrow1.Controls.Add(mycell2);
                 mytable.Controls.Add(myrow1);
@@ -1206,7 +1206,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                         myrow.Controls.Add(mycell);
                         mytable.Controls.Add(myrow);
                         //---ROW-2--ENDS HERE------
-                        string strTestTypes = "";
+                        string strTestMethod = "";
 
                         if (Convert.ToString(ds.Tables[0].Rows[i]["TestID"]) != "")
                         {
@@ -1222,7 +1222,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
 
                         Remarks[i] = Remark;
 
-                        int quality = Convert.ToInt32(getQuantity(TestTypeID));
+                        int quantity = Convert.ToInt32(getQuantity(TestTypeID));
 
                             mytestrow = new HtmlTableRow();
                             mytestcell = new HtmlTableCell();
@@ -1242,13 +1242,13 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                             mytestrow.Controls.Add(mytestcell);
                             myresulttable.Controls.Add(mytestrow);
 
-                            for (int j = 1; j <= quality; j++)
+                            for (int j = 1; j <= quantity; j++)
                             {
                                 mytestcell = new HtmlTableCell();
                                 mytestcell.Attributes.Add("class", "myReportFont");
                                 mytestcell.Align = "right";
                                 mytestcell.Width = "15%";
-                                mytestcell.InnerHtml = "<b>" + Department + "-" + j.ToString() + "</b>";
+                                mytestcell.InnerHtml = "<b>" + ItemNm + "-" + j.ToString() + "</b>";
                                 mytestrow.Controls.Add(mytestcell);
                             }
                             if (getAtleastOneNumericParaDataType(TestTypeID) != 0)
@@ -1302,9 +1302,9 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                             myespritecell.Attributes.Add("class", "myReportFont");
                             if (TestID != 0 && TestTypeID != 0)
                                 {
-                                strTestTypes = HttpUtility.HtmlEncode(getTestMethod(TestID, TestTypeID));
+                                strTestMethod = HttpUtility.HtmlEncode(getTestMethod(TestID, TestTypeID));
                                 }
-                           myespritecell.InnerHtml = strTestTypes;
+                           myespritecell.InnerHtml = strTestMethod;
                            myespritrow.Controls.Add(myespritecell);
                             mytable.Controls.Add(myespritrow);
 
@@ -1420,7 +1420,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                                     }
                                     else
                                     {
-                                        for (int l = 0; l < quality; l++)
+                                        for (int l = 0; l < quantity; l++)
                                         {
                                             myespritecell = new HtmlTableCell();
                                             myespritecell.Attributes.Add("class", "myReportFont");
@@ -1757,11 +1757,11 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
     {
         if (Convert.ToString(Session["UserRole"]) == "Office Staff")
         {
-            string test = "";
-            DataSet test1 = getInternalChallanData();
-            if (test1.Tables[0].Rows.Count > 0 && Convert.ToString(test1.Tables[0].Rows[0]["Challanid"]) != "")
+            string sStatus = "";
+            DataSet dschallan = getInternalChallanData();
+            if (dschallan.Tables[0].Rows.Count > 0 && Convert.ToString(dschallan.Tables[0].Rows[0]["Challanid"]) != "")
             {
-                challanid = Convert.ToInt32(test1.Tables[0].Rows[0]["Challanid"]);
+                challanid = Convert.ToInt32(dschallan.Tables[0].Rows[0]["Challanid"]);
             }
 
             if (ItemID != 0)
@@ -1786,12 +1786,12 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                 dbobj.dbManager.ExecuteNonQuery(CommandType.StoredProcedure, "sp_tbChallanItem");
                 if(Convert.ToString(dbobj.dbManager.Parameters[14].Value.ToString().Trim())!="")
                 {
-                    test = Convert.ToString(dbobj.dbManager.Parameters[14].Value.ToString().Trim());
+                    sStatus = Convert.ToString(dbobj.dbManager.Parameters[14].Value.ToString().Trim());
                 }
                 dbobj.dbManager.Close();
                 dbobj.dbManager.Dispose();
             }
-            if (test == "Released" && ItemID != 0 && challanid != 0)
+            if (sStatus == "Released" && ItemID != 0 && challanid != 0)
             {
 
                 dbobj.dbManager.Open();
@@ -1870,7 +1870,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
 
     public string getReportDate(int ItemID, string strstaus)
     {
-        string Id = "";
+        string ReportDate = "";
         dbobj.dbManager.Open();
         dbobj.dbManager.CreateParameters(15);
         dbobj.dbManager.AddParameters(0, "@flag", 24);
@@ -1888,9 +1888,9 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
         dbobj.dbManager.AddParameters(12, "@ResultId", 0, ParameterDirection.Output);
         dbobj.dbManager.AddParameters(13, "@OutParaID", "inoutparam", ParameterDirection.Output, 150);
         dbobj.dbManager.AddParameters(14, "@OutParaTable", "inoutparam", ParameterDirection.Output, 150);
-        Id = Convert.ToString(dbobj.dbManager.ExecuteScalar(CommandType.StoredProcedure, "sp_tbChallanItem"));      
+        ReportDate = Convert.ToString(dbobj.dbManager.ExecuteScalar(CommandType.StoredProcedure, "sp_tbChallanItem"));      
         dbobj.dbManager.Close();
         dbobj.dbManager.Dispose();
-        return Id;
+        return ReportDate;
     }
 }
