@@ -414,7 +414,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
                         {
                             strTestMethod = getTestMethod(TestID, TestTypeID);
                         }
-                        quantity = Convert.ToInt32(getQuantity(TestTypeID));
+                        quantity = getQuantity(TestTypeID);
                         testtable = new HtmlTable();
 
                         Remark = getTestRemark(TestID, TestTypeID);
@@ -1222,7 +1222,7 @@ public partial class MasterForms_ChemicalTestReport : System.Web.UI.Page
 
                         Remarks[i] = Remark;
 
-                        int quantity = Convert.ToInt32(getQuantity(TestTypeID));
+                        int quantity = getQuantity(TestTypeID);
 
                             mytestrow = new HtmlTableRow();
                             mytestcell = new HtmlTableCell();
